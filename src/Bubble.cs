@@ -24,9 +24,7 @@ public class Bubble : MonoBehaviour
     {
         transform.localScale = Vector3.Lerp(transform.localScale, Vector3.one * popScale, Time.deltaTime * popSpeed);
        
-            // magnitude of a uniform scale s is s*sqrt(3), so this compares sqrt(3)*s to popScale;
-            // the lerp must pass popScale/sqrt(3) for the bubble to be destroyed.
-            if (Mathf.Abs(transform.localScale.magnitude - popScale) < 0.01f)
+            if (Mathf.Abs(transform.localScale.x - popScale) < 0.01f)
             {
                 Destroy(gameObject);
             }

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -93,5 +96,26 @@ public class RuleTests
         cat.position = new Vector3(-8, 0.28f, 6);
         s.Do("wait 0.02");
         Assert.False(Play.Cat.body.useGravity);
+    }
+
+    [Fact]
+    public void BubblesGrowToTheirSizeBeforeTheyPop()
+    {
+        var s = new Session("Level2");
+        FieldInfo popScale = typeof(Bubble).GetField("popScale", BindingFlags.NonPublic | BindingFlags.Instance);
+        var seen = new HashSet<Bubble>();
+        int popped = 0;
+        for (int frame = 0; frame < 480; frame++)
+        {
+            s.Do("wait 0.02");
+            foreach (var bubble in seen.Where(b => !b).ToList())
+            {
+                Assert.InRange(bubble.transform.localScale.x - (float)popScale.GetValue(bubble), -0.01f, 0.01f);
+                seen.Remove(bubble);
+                popped++;
+            }
+            seen.UnionWith(Resources.FindObjectsOfTypeAll<Bubble>().Where(b => b.gameObject.activeInHierarchy));
+        }
+        Assert.True(popped > 0);
     }
 }
