@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Clones a GameObject and its components at the root, named "NAME(Clone)".</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var source = original as GameObject ?? (original as Component).gameObject;
+            var source = original as GameObject;
             var clone = new GameObject(source.name + "(Clone)", source.transform.GetType());
             clone.tag = source.tag;
             clone.activeSelf = source.activeSelf;
@@ -40,11 +40,11 @@ namespace UnityEngine
                 if (copy is Behaviour b) { b.wasOn = b.started = false; }
                 clone.components.Add(copy);
             }
-            return original is GameObject ? clone as T : clone.components[source.components.IndexOf(original as Component)] as T;
+            return clone as T;
         }
 
-        /// <summary>Destroys the object at the end of the frame.</summary>
-        public static void Destroy(Object obj) => PlayerLoop.destroying.Add(obj);
+        /// <summary>Destroys the GameObject at the end of the frame.</summary>
+        public static void Destroy(Object obj) => PlayerLoop.destroying.Add((GameObject)obj);
 
         public override string ToString() => name;
     }

@@ -40,7 +40,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Object> destroying = new List<Object>();
+        internal static readonly List<GameObject> destroying = new List<GameObject>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         public static void RunFrame(float seconds)
@@ -93,25 +93,16 @@ namespace UnityEngine
             destroying.Clear();
         }
 
-        static void DestroyNow(Object obj)
+        static void DestroyNow(GameObject go)
         {
-            if (obj is Component c)
-            {
-                c.gameObject.components.Remove(c);
-                Disable(c);
-                return;
-            }
-            var go = (GameObject)obj;
             foreach (var child in objects.Where(g => g.transform.parent == go.transform).ToList()) { DestroyNow(child); }
             go.destroyed = true;
             objects.Remove(go);
-            foreach (var comp in go.components) { Disable(comp); }
-        }
-
-        static void Disable(Component c)
-        {
-            c.destroyed = true;
-            if (c is Behaviour b && b.wasOn) { b.wasOn = false; Send(b, "OnDisable"); }
+            foreach (var c in go.components)
+            {
+                c.destroyed = true;
+                if (c is Behaviour b && b.wasOn) { b.wasOn = false; Send(b, "OnDisable"); }
+            }
         }
 
         /// <summary>Calls the named method, public or private, with value where it takes one
