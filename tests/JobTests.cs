@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -11,7 +10,7 @@ using Xunit;
 /// <summary>Loads the levels as the start does and plays them with its commands.</summary>
 static class Play
 {
-    public static GameObject Obj(string name) => Session.Named(name).Single(g => !g.name.EndsWith("(Clone)") && g.transform.parent?.name != "Prefabs");
+    public static GameObject Obj(string name) => Session.Named(name).Single();
     public static T Get<T>(string name) => Obj(name).GetComponent<T>();
     public static PlayerMovement Cat => Get<PlayerMovement>("Player");
     public static GameManager Manager => Get<GameManager>("GameManager");
