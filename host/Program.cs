@@ -105,7 +105,7 @@ public class Session
                 Frames(1);
                 break;
             case "show":
-                foreach (GameObject go in Named(string.Join(" ", a)).DefaultIfEmpty(Find(string.Join(" ", a)))) { Show(go); }
+                foreach (GameObject go in Found(string.Join(" ", a))) { Show(go); }
                 break;
             case "quit":
                 quit = true;
@@ -118,7 +118,9 @@ public class Session
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    static GameObject Find(string name) => Named(name).FirstOrDefault() ?? throw new ArgumentException($"no object named '{name}'");
+    static GameObject[] Found(string name) => Named(name) is { Length: > 0 } found ? found : throw new ArgumentException($"no object named '{name}'");
+
+    static GameObject Find(string name) => Found(name)[0];
 
     static void Frames(int count)
     {

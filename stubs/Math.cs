@@ -97,7 +97,6 @@ namespace UnityEngine
         }
         public static Vector3 operator *(Quaternion q, Vector3 v) { var r = SN.Vector3.Transform(v.N, q.N); return new Vector3(r.X, r.Y, r.Z); }
         public static Quaternion operator *(Quaternion a, Quaternion b) => From(a.N * b.N);
-        public override string ToString() => eulerAngles.ToString();
     }
 
     public static class Mathf

@@ -58,7 +58,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public class Collision
@@ -94,7 +93,7 @@ namespace UnityEngine
                     near = Math.Max(near, Math.Min(t1, t2));
                     far = Math.Min(far, Math.Max(t1, t2));
                 }
-                if (near <= far) { hits.Add(new RaycastHit { collider = c, distance = near }); }
+                if (near <= far) { hits.Add(new RaycastHit { collider = c }); }
             }
             return hits.ToArray();
         }
